@@ -1,0 +1,15 @@
+/// <summary>
+/// Holds the stage chosen for the current run.
+/// </summary>
+public static class Singletone
+{
+    public enum Stages
+    {
+        LivingRoom,
+        Kitchen,
+        KitchenTestScene,
+        Junkyard,
+    }
+
+    public static Stages SelectedStage;
+}
