@@ -40,9 +40,9 @@ namespace PlayFab
 
         private static void Login(string titleId, LoginIdentityProvider kind, string id, bool createAccount, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            if (string.IsNullOrEmpty(titleId) || string.IsNullOrEmpty(id))
+            if (string.IsNullOrEmpty(titleId))
             {
-                errorCallback(new PlayFabError { ErrorMessage = "A title id and an account id are required" });
+                errorCallback(new PlayFabError { ErrorMessage = "A title id is required" });
                 return;
             }
             if (!Titles.TryGetValue(titleId, out var players)) Titles[titleId] = players = new Dictionary<string, Player>();
