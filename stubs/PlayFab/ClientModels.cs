@@ -1,5 +1,5 @@
-// Stand-in for the online game service's client models (PlayFab.ClientModels): the requests and
-// results the scripts build and read, with only the fields they use.
+// Stand-in for the online game service's client models (PlayFab.ClientModels), which can't be
+// had here: the requests and results the scripts build and read, with only the fields they use.
 using System.Collections.Generic;
 
 namespace PlayFab.ClientModels

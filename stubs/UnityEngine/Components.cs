@@ -1,5 +1,6 @@
 // Stand-in for the game engine's built-in components: camera, sound, animation, 2D physics and
-// sprites. They hold the state the scripts read and write; nothing is drawn, heard or simulated.
+// sprites, since the engine can't be had here. They hold the state the scripts read and write;
+// nothing is drawn, heard or simulated.
 using System.Collections.Generic;
 using System.Linq;
 

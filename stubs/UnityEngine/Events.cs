@@ -1,5 +1,5 @@
-// Stand-in for the game engine's events (UnityEngine.Events): listeners added in code, called in
-// the order they were added.
+// Stand-in for the game engine's events (UnityEngine.Events), which can't be had here:
+// listeners added in code, called in the order they were added.
 using System;
 using System.Collections.Generic;
 

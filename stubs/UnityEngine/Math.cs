@@ -1,4 +1,5 @@
-// Stand-in for the game engine's value types and maths, with only what the scripts use.
+// Stand-in for the game engine's value types and maths, which can't be had here, with only
+// what the scripts use.
 using System;
 
 namespace UnityEngine

@@ -1,5 +1,6 @@
 // Stand-in for the game engine's runtime services: time, input, coroutine waits, downloads,
-// platform and device facts, the local player's sign-in, logging and inspector attributes.
+// platform and device facts, the local player's sign-in, logging and inspector attributes,
+// since the engine can't be had here.
 using System;
 using System.IO;
 using System.Net.Http;

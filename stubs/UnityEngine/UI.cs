@@ -1,5 +1,6 @@
 // Stand-in for the game engine's UI components (UnityEngine.UI) and its scene loading
-// (UnityEngine.SceneManagement): the state the scripts set, with nothing drawn.
+// (UnityEngine.SceneManagement), which can't be had here: the state the scripts set, with
+// nothing drawn.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
