@@ -18,7 +18,6 @@ public abstract class SceneTest
     protected readonly EventManager Events;
     protected readonly AudioManager Audio;
     protected PlayerScript Mouse;
-    protected PlayerController Controller;
     protected CatController Cat;
     protected GameObject Ground;
     protected int Won, Lost;
@@ -86,13 +85,13 @@ public abstract class SceneTest
         Mouse.Trap = Child(mouse, "Trap", false);
         Mouse.PoofEffect = Child(mouse, "Poof", false);
 
-        Controller = mouse.AddComponent<PlayerController>();
-        Controller.PlayerAnimator = animator;
-        Controller.groundCheck = groundCheck;
-        Controller.groundCheckRadius = 0.1f;
-        Controller.whatIsGround = 1 << 8;
-        Controller.jumpForce = 5;
-        Controller.jumpTime = 0.3f;
+        var controller = mouse.AddComponent<PlayerController>();
+        controller.PlayerAnimator = animator;
+        controller.groundCheck = groundCheck;
+        controller.groundCheckRadius = 0.1f;
+        controller.whatIsGround = 1 << 8;
+        controller.jumpForce = 5;
+        controller.jumpTime = 0.3f;
 
         var ground = Make<BoxCollider2D>("Ground");
         ground.size = new Vector2(40, 1);
