@@ -90,6 +90,7 @@ public class CrossPromotionTests : SceneTest, IDisposable
         Assert.Equal(4, tab.Find("icon").GetComponent<Image>().sprite.texture.width);
         Assert.Equal(new[] { 1, 1, 1, 0.5f, 0 }, Filled(tab));
         Assert.Equal("Trap Dash", _list.transform.GetChild(1).Find("Title").GetComponent<Text>().text);
+        Assert.Equal(new[] { 1, 0, 0, 0, 0f }, Filled(_list.transform.GetChild(1)));
         Assert.Equal("", Click(tab.Find("Button")));
     }
 
