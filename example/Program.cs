@@ -23,7 +23,7 @@ public static class Program
     static readonly Dictionary<GameObject, bool> contacts = new Dictionary<GameObject, bool>();
     static readonly HashSet<GameObject> touching = new HashSet<GameObject>();
     static GameObject ground;
-    static Transform groundCheck;
+    static PlayerController controller;
 
     public static void Main(string[] args)
     {
@@ -112,7 +112,7 @@ public static class Program
         var m = new GameObject("Mouse") { tag = "Player" };
         m.transform.position = new Vector3(0, -2, 0);
         Child(m, "Visual", true);
-        groundCheck = Child(m, "GroundCheck", true).transform;
+        var groundCheck = Child(m, "GroundCheck", true).transform;
         groundCheck.localPosition = new Vector3(0, -0.5f, 0);
         body = m.AddComponent<Rigidbody2D>();
         m.AddComponent<BoxCollider2D>();
@@ -135,7 +135,7 @@ public static class Program
         mouse.DeathShadow = Child(m, "DeathShadow", true);
         mouse.Trap = Child(m, "Trap", false);
         mouse.PoofEffect = Child(m, "Poof", false);
-        var controller = m.AddComponent<PlayerController>();
+        controller = m.AddComponent<PlayerController>();
         controller.PlayerAnimator = animator;
         controller.groundCheck = groundCheck;
         controller.groundCheckRadius = 0.1f;
@@ -197,7 +197,7 @@ public static class Program
         if (!mouse.gameObject.activeInHierarchy) return;
         if (body.simulated && !body.isKinematic)
         {
-            var support = Physics2D.OverlapCircle(groundCheck.position, 0.1f, 1 << GroundLayer);
+            var support = Physics2D.OverlapCircle(controller.groundCheck.position, controller.groundCheckRadius, controller.whatIsGround);
             if (support && body.velocity.y <= 0)
             {
                 body.velocity = new Vector2(body.velocity.x, 0);

@@ -4,11 +4,12 @@ using Xunit;
 
 public class SoundTests : SceneTest
 {
-    private readonly Image _button = Make<Image>("Button");
+    private readonly Button _button = Make<Button>("Button");
+    private readonly Image _image;
 
     public SoundTests()
     {
-        _button.gameObject.AddComponent<Button>();
+        _image = _button.gameObject.AddComponent<Image>();
         Audio.musicBtnEnabledImage = new Sprite { name = "music on" };
         Audio.musicBtnDisabledImage = new Sprite { name = "music off" };
         Audio.soundBtnEnabledImage = new Sprite { name = "sound on" };
@@ -22,15 +23,15 @@ public class SoundTests : SceneTest
         Assert.True(Audio.soundSource.isPlaying);
         Assert.Same(Audio.LivingRoomSound, Audio.soundSource.clip);
         Run(1);
-        Audio.MusicToggling(_button.GetComponent<Button>());
+        Audio.MusicToggling(_button);
         Assert.False(Audio.soundSource.isPlaying);
-        Assert.Same(Audio.musicBtnDisabledImage, _button.sprite);
+        Assert.Same(Audio.musicBtnDisabledImage, _image.sprite);
 
         Run(1);
-        Audio.MusicToggling(_button.GetComponent<Button>());
+        Audio.MusicToggling(_button);
         Assert.True(Audio.soundSource.isPlaying);
         Assert.Equal(1, Audio.soundSource.time, 3);
-        Assert.Same(Audio.musicBtnEnabledImage, _button.sprite);
+        Assert.Same(Audio.musicBtnEnabledImage, _image.sprite);
     }
 
     [Fact]
@@ -50,7 +51,7 @@ public class SoundTests : SceneTest
     [Fact]
     public void WithMusicOffTracksAreLoadedLoopedButNotPlayed()
     {
-        Audio.MusicToggling(_button.GetComponent<Button>());
+        Audio.MusicToggling(_button);
         Audio.PlaySingleBG(Audio.GameOverSound, 1, false);
         Audio.PlaySingleSFX(Audio.LightFlikckeringGame, 1);
         Assert.False(Audio.soundSource.isPlaying);
@@ -58,7 +59,7 @@ public class SoundTests : SceneTest
         Assert.False(Audio.sfxSource.isPlaying);
         Assert.Same(Audio.LightFlikckeringGame, Audio.sfxSource.clip);
 
-        Audio.MusicToggling(_button.GetComponent<Button>());
+        Audio.MusicToggling(_button);
         Assert.True(Audio.soundSource.isPlaying);
         Audio.PlaySingleSFX(Audio.LightFlikckeringGame, 1);
         Assert.True(Audio.sfxSource.isPlaying);
@@ -67,13 +68,13 @@ public class SoundTests : SceneTest
     [Fact]
     public void WithSoundOffOneShotsPlayNothingAndTheButtonFollows()
     {
-        Audio.SoundToggling(_button.GetComponent<Button>());
-        Assert.Same(Audio.soundBtnDisabledImage, _button.sprite);
+        Audio.SoundToggling(_button);
+        Assert.Same(Audio.soundBtnDisabledImage, _image.sprite);
         Audio.PlayOnShot(Audio.JumpSound, 1, Audio.JumpSoundSource);
         Assert.False(Audio.JumpSoundSource.isPlaying);
 
-        Audio.SoundToggling(_button.GetComponent<Button>());
-        Assert.Same(Audio.soundBtnEnabledImage, _button.sprite);
+        Audio.SoundToggling(_button);
+        Assert.Same(Audio.soundBtnEnabledImage, _image.sprite);
         Audio.PlayOnShot(Audio.JumpSound, 1, Audio.JumpSoundSource);
         Assert.True(Audio.JumpSoundSource.isPlaying);
     }
