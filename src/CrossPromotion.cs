@@ -100,7 +100,8 @@ public class CrossPromotion : MonoBehaviour
         yield return www;
         GameObject tabInstance = Instantiate(tab, ListParent.transform);
 
-        tabInstance.transform.Find("icon").GetComponent<Image>().sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+        Texture2D texture = www.texture;
+        tabInstance.transform.Find("icon").GetComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
         tabInstance.transform.Find("icon").GetComponent<Image>().DOFade(1f, 0.8f);
         tabInstance.transform.Find("Title").GetComponent<Text>().text = tabdata.name;
@@ -157,7 +158,8 @@ public class CrossPromotion : MonoBehaviour
         WWW www = new WWW(data.featured.fimage);
         yield return www;
 
-        FeaturePanel.transform.Find("Image").GetComponent<Image>().sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+        Texture2D texture = www.texture;
+        FeaturePanel.transform.Find("Image").GetComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
         FeaturePanel.transform.Find("Image").GetComponent<Image>().DOFade(1f, 0.8f);
         FeaturePanel.transform.Find("Txt_title").GetComponent<Text>().text = data.featured.name;

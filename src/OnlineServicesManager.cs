@@ -141,6 +141,7 @@ public class OnlineServicesManager : MonoBehaviour
        {
            _isLogin = false;
            Debug.Log($"Error is {error.ErrorMessage}");
+           EventManager.Instance.OnLoginFailedEvent.Invoke();
 
        }
        );

@@ -26,8 +26,9 @@ public class PandolumEffect : MonoBehaviour
     {
         
         // Snapping to StartRotation first makes each swing start from the same pose.
+        transform.DOKill();
         transform.localEulerAngles = StartRotation;
-       // Every trigger entry starts another infinite tween on the same transform.
+       // Every trigger entry replaces the running swing with a new infinite tween.
        transform.DOLocalRotate(EndRotation, Time).SetLoops(-1, LoopType.Yoyo);
     }
 

@@ -29,6 +29,7 @@ public class PlayerController : MonoBehaviour
     public Animator PlayerAnimator;
     RaycastHit raycastHit;
     bool isHighJump;
+    bool isPressed, isReleased, isStepped;
     RaycastHit2D hit;
     // Use this for initialization
     void Start()
@@ -45,12 +46,20 @@ public class PlayerController : MonoBehaviour
     void Update()
     {
         if (isgameover || !isGameStart) return;
+        // A press or release in a frame with no physics step is kept for the next step.
+        if (!isStepped)
+        {
+            isPressed |= Input.GetMouseButtonDown(0);
+            isReleased |= Input.GetMouseButtonUp(0);
+        }
+        isStepped = false;
         // Grounded means the circle at groundCheck overlaps a whatIsGround layer.
         grounded = Physics2D.OverlapCircle(groundCheck.position, groundCheckRadius, whatIsGround);
         if (grounded)
         {
-            // Landing refills the hold time for the next jump.
-            jumpTimeCounter = jumpTime;
+            // Landing refills the hold time for the next jump, but not while a jump whose hold time
+            // is used up is still held.
+            if (stoppedJumping || jumpTimeCounter > 0) jumpTimeCounter = jumpTime;
             PlayerAnimator.SetBool("jump", false);
         }
         else
@@ -63,6 +72,7 @@ public class PlayerController : MonoBehaviour
     }
     private void FixedUpdate()
     {
+        isStepped = true;
         // Before the start and after game over the body is held still every physics step.
         if (isgameover || !isGameStart)
         {
@@ -70,10 +80,9 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
-        // Mouse button events are polled in FixedUpdate, so a click falling between physics steps
-        // can be missed.
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) || isPressed)
         {
+            isPressed = false;
             if (grounded)
             {
                 rb.velocity = new Vector2(rb.velocity.x, jumpForce);
@@ -94,8 +103,9 @@ public class PlayerController : MonoBehaviour
                 ps.HighJumpPlayer();
             }
         }
-        if (Input.GetMouseButtonUp(0))
+        if (Input.GetMouseButtonUp(0) || isReleased)
         {
+            isReleased = false;
             // A jump is counted only if it was not already stopped, so one release counts once per
             // jump.
             if (!stoppedJumping)

@@ -204,16 +204,18 @@ public class PlayerScript : MonoBehaviour
         isGroundSoundPlaying = false;
         AudioManager.instance.PlayOnShot(AudioManager.instance.JumpSound, 1f, AudioManager.instance.JumpSoundSource);
     }
+    IEnumerator hidePoof;
     public void HighJumpPlayer()
     {
         isGroundSoundPlaying = false;
-        StartCoroutine(HidePoofEffect());
+        // Stops any earlier hide so a new poof is not cut short by an older timer.
+        if (hidePoof != null) StopCoroutine(hidePoof);
+        hidePoof = HidePoofEffect();
+        StartCoroutine(hidePoof);
         AudioManager.instance.PlayOnShot(AudioManager.instance.JumpSound, 1f, AudioManager.instance.JumpSoundSource);
     }
     IEnumerator HidePoofEffect()
     {
-        // Stops any earlier hide so a new poof is not cut short by an older timer.
-        StopAllCoroutines();
         PoofEffect.SetActive(false);
         PoofEffect.SetActive(true);
         // Realtime wait, so the poof still hides while timeScale is 0.

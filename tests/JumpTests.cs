@@ -38,7 +38,7 @@ public class JumpTests : SceneTest
     }
 
     [Fact]
-    public void HoldingLiftsForUpToJumpTimeAndThePoofHidesOnRealTime()
+    public void HoldingLiftsForUpToJumpTimeAndNotAgainOnLandingAndThePoofHidesOnRealTime()
     {
         Input.SetMouseButton(0, true);
         Engine.Frame();
@@ -51,6 +51,10 @@ public class JumpTests : SceneTest
         Run(0.2f);
         _body.velocity = Vector2.zero;
         Engine.Frame();
+        Assert.Equal(0, _body.velocity.y);
+
+        Mouse.transform.position = new Vector3(0, -2, 0);
+        Run(0.1f);
         Assert.Equal(0, _body.velocity.y);
 
         Time.timeScale = 0;
@@ -69,6 +73,22 @@ public class JumpTests : SceneTest
         Assert.Equal(1, GameManager.Instance.KitchenJumps);
         Assert.Equal(1, GameManager.Instance.gamedata.KitchenJumps);
         Assert.Equal(0, GameManager.Instance.LivingJumps + GameManager.Instance.JunkyardJumps);
+    }
+
+    [Fact]
+    public void APressOrReleaseInAFrameWithNoPhysicsStepIsStillTaken()
+    {
+        Click(1);
+        _body.velocity = Vector2.zero;
+        Input.SetMouseButton(0, true);
+        Engine.Frame(0.01f);
+        Engine.Frame(0.01f);
+        Assert.Equal(5, _body.velocity.y);
+
+        Input.SetMouseButton(0, false);
+        Engine.Frame(0.01f);
+        Engine.Frame(0.01f);
+        Assert.Equal(2, GameManager.Instance.LivingJumps);
     }
 
     [Fact]

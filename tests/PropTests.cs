@@ -33,7 +33,7 @@ public class PropTests : SceneTest
     }
 
     [Fact]
-    public void APlayerTriggerSwingsTheSpoonBackAndForthWithItsSound()
+    public void APlayerTriggerSwingsTheSpoonBackAndForthWithItsSoundAndAnotherRestartsTheSwing()
     {
         var spoon = Make<PandolumEffect>("Spoon");
         spoon.StartRotation = new Vector3(0, 0, -30);
@@ -45,6 +45,10 @@ public class PropTests : SceneTest
         spoon.gameObject.SendMessage("OnTriggerEnter2D", _player.AddComponent<BoxCollider2D>());
         Assert.True(Audio.SpoonCollect.isPlaying);
         Assert.Equal(-30, spoon.transform.localEulerAngles.z);
+        Run(1);
+        Assert.Equal(30, spoon.transform.localEulerAngles.z, 3);
+
+        spoon.gameObject.SendMessage("OnTriggerEnter2D", _player.GetComponent<BoxCollider2D>());
         Run(1);
         Assert.Equal(30, spoon.transform.localEulerAngles.z, 3);
         Run(1);

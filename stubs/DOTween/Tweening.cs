@@ -14,6 +14,7 @@ namespace DG.Tweening
 
     public class Tween
     {
+        internal readonly object target;
         private readonly float _duration;
         private readonly Action _begin;
         private readonly Action<float> _apply;
@@ -25,8 +26,9 @@ namespace DG.Tweening
         private Action _onComplete;
 
         /// <summary>begin reads the start value at the first update; apply sets the value at an eased 0..1.</summary>
-        internal Tween(float duration, Action begin, Action<float> apply)
+        internal Tween(object target, float duration, Action begin, Action<float> apply)
         {
+            this.target = target;
             _duration = duration;
             _begin = begin;
             _apply = apply;
@@ -69,16 +71,16 @@ namespace DG.Tweening
             }
         }
 
-        internal static Tween To(Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration)
+        internal static Tween To(object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration)
         {
             Vector3 start = default;
-            return new Tween(duration, () => start = get(), t => set(start + (end - start) * t));
+            return new Tween(target, duration, () => start = get(), t => set(start + (end - start) * t));
         }
 
-        internal static Tween To(Func<float> get, Action<float> set, float end, float duration)
+        internal static Tween To(object target, Func<float> get, Action<float> set, float end, float duration)
         {
             float start = 0;
-            return new Tween(duration, () => start = get(), t => set(start + (end - start) * t));
+            return new Tween(target, duration, () => start = get(), t => set(start + (end - start) * t));
         }
     }
 
@@ -94,6 +96,8 @@ namespace DG.Tweening
             _runner._tweens.Add(tween);
         }
 
+        internal static void Kill(object target) => _runner?._tweens.RemoveAll(t => t.target == target);
+
         void Update()
         {
             foreach (var tween in _tweens.ToList())
@@ -103,22 +107,25 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        /// <summary>Stops the target's tweens where they are.</summary>
+        public static void DOKill(this Component target) => TweenRunner.Kill(target);
+
         public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
-            Tween.To(() => target.localPosition, v => target.localPosition = v, endValue, duration);
+            Tween.To(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
 
         public static Tween DOLocalMoveY(this Transform target, float endValue, float duration) =>
-            Tween.To(() => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue, duration);
+            Tween.To(target, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue, duration);
 
         public static Tween DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
-            Tween.To(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
+            Tween.To(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
 
         public static Tween DOScale(this Transform target, float endValue, float duration) =>
-            Tween.To(() => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
+            Tween.To(target, () => target.localScale, v => target.localScale = v, Vector3.one * endValue, duration);
 
         public static Tween DOFade(this Image target, float endValue, float duration) =>
-            Tween.To(() => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
+            Tween.To(target, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
 
         public static Tween DOFade(this Material target, float endValue, float duration) =>
-            Tween.To(() => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
+            Tween.To(target, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a), endValue, duration);
     }
 }

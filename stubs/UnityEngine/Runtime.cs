@@ -12,6 +12,7 @@ namespace UnityEngine
     {
         public static float deltaTime, unscaledDeltaTime, time, unscaledTime;
         public static float timeScale = 1;
+        public static float fixedDeltaTime = 0.02f;
     }
 
     /// <summary>The host sets the pressed state; Down and Up hold for the one frame in which it changed.</summary>
