@@ -74,13 +74,13 @@ public class OnlineServicesManager : MonoBehaviour
     {
         // Custom ID is the device identifier with CreateAccount set, so the same device always
         // maps to the same PlayFab account.
-        var tempRequestVariable = new LoginWithCustomIDRequest
+        var request = new LoginWithCustomIDRequest
         {
             TitleId = TitleID,
             CreateAccount = true,
             CustomId = SystemInfo.deviceUniqueIdentifier
         };
-        PlayFabClientAPI.LoginWithCustomID(tempRequestVariable, result =>
+        PlayFabClientAPI.LoginWithCustomID(request, result =>
         {
             _isLogin = true;
             _playFabUserIdentifier = result.PlayFabId;
@@ -109,9 +109,9 @@ public class OnlineServicesManager : MonoBehaviour
     public void LoginWithAndroidDeviceId()
     {
         GetDeviceID_Name();
-        AndriodIdRquestParameterSettings();
+        AndroidIdRequestParameterSettings();
 
-        PlayFabClientAPI.LoginWithAndroidDeviceID(AndriodDeviceRequest, (result) =>
+        PlayFabClientAPI.LoginWithAndroidDeviceID(AndroidDeviceRequest, (result) =>
         {
 
 
@@ -165,17 +165,17 @@ public class OnlineServicesManager : MonoBehaviour
     /// Fills the shared request field; GetDeviceID_Name must run first or the device fields are
     /// still null.
     /// </summary>
-    private void AndriodIdRquestParameterSettings()
+    private void AndroidIdRequestParameterSettings()
     {
-        AndriodDeviceRequest.AndroidDeviceId = DeviceId;
-        AndriodDeviceRequest.AndroidDevice = DeviceName;
-        AndriodDeviceRequest.OS = OS;
+        AndroidDeviceRequest.AndroidDeviceId = DeviceId;
+        AndroidDeviceRequest.AndroidDevice = DeviceName;
+        AndroidDeviceRequest.OS = OS;
 
-        AndriodDeviceRequest.CreateAccount = true;
-        AndriodDeviceRequest.TitleId = TitleID;
+        AndroidDeviceRequest.CreateAccount = true;
+        AndroidDeviceRequest.TitleId = TitleID;
     }
 
-    LoginWithAndroidDeviceIDRequest AndriodDeviceRequest = new LoginWithAndroidDeviceIDRequest();
+    LoginWithAndroidDeviceIDRequest AndroidDeviceRequest = new LoginWithAndroidDeviceIDRequest();
 
     #endregion
 
@@ -256,17 +256,17 @@ public class OnlineServicesManager : MonoBehaviour
                     }
                     else
                     {
-                        foreach (var data in result.Leaderboard)
+                        foreach (var entry in result.Leaderboard)
                         {
-                            PlayerData playertemp = new PlayerData();
-                            playertemp.DisplayName = data.Profile.DisplayName;
-                            playertemp.Position = data.Position;
-                            playertemp.PlayerFabId = data.PlayFabId;
+                            PlayerData player = new PlayerData();
+                            player.DisplayName = entry.Profile.DisplayName;
+                            player.Position = entry.Position;
+                            player.PlayerFabId = entry.PlayFabId;
                             // Origination is read as a nullable Value, so an entry without one
                             // throws inside the callback and no ready event is raised.
-                            playertemp.Origination = data.Profile.Origination.Value;
-                            playertemp.Score = data.StatValue;
-                            playersdata.Add(playertemp);
+                            player.Origination = entry.Profile.Origination.Value;
+                            player.Score = entry.StatValue;
+                            playersdata.Add(player);
                         }
                         // The list is raised before the ready flag is set, so a listener reading
                         // IsLeaderboardReady during the event still sees false.
@@ -374,9 +374,9 @@ public class OnlineServicesManager : MonoBehaviour
     {
         if (name != null)
         {
-            var rq = new UpdateUserTitleDisplayNameRequest { DisplayName = name };
+            var request = new UpdateUserTitleDisplayNameRequest { DisplayName = name };
 
-            PlayFabClientAPI.UpdateUserTitleDisplayName(rq,
+            PlayFabClientAPI.UpdateUserTitleDisplayName(request,
               (result) =>
               {
 
@@ -397,7 +397,7 @@ public class OnlineServicesManager : MonoBehaviour
     /// </summary>
     private void GetPlayerProfile(string playFabId)
     {
-        var r = new GetPlayerProfileRequest
+        var request = new GetPlayerProfileRequest
         {
             PlayFabId = playFabId,
             ProfileConstraints = new PlayerProfileViewConstraints()
@@ -408,7 +408,7 @@ public class OnlineServicesManager : MonoBehaviour
             }
         };
 
-        PlayFabClientAPI.GetPlayerProfile(r,
+        PlayFabClientAPI.GetPlayerProfile(request,
         (result) =>
         {
 
