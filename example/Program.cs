@@ -80,7 +80,7 @@ public static class Program
         {
             Console.WriteLine($"Leaderboard {stat}:");
             foreach (var row in rows)
-                Console.WriteLine($"  {row.Position + 1}. {row.DisplayName ?? "(no name)"} {row.PlayerFabId} ({row.Origination}): {row.Score}");
+                Console.WriteLine($"  {row.Position + 1}. {row.DisplayName ?? "(no name)"} {row.PlayFabId} ({row.Origination}): {row.Score}");
         });
 
         var audio = new GameObject("AudioManager").AddComponent<AudioManager>();

@@ -261,7 +261,7 @@ public class OnlineServicesManager : MonoBehaviour
                             PlayerData player = new PlayerData();
                             player.DisplayName = entry.Profile.DisplayName;
                             player.Position = entry.Position;
-                            player.PlayerFabId = entry.PlayFabId;
+                            player.PlayFabId = entry.PlayFabId;
                             // Origination is read as a nullable Value, so an entry without one
                             // throws inside the callback and no ready event is raised.
                             player.Origination = entry.Profile.Origination.Value;

@@ -6,7 +6,7 @@ using PlayFab.ClientModels;
 public class PlayerData
 {
     public string DisplayName;
-    public string PlayerFabId;
+    public string PlayFabId;
     public int Position;
     public int Score;
     /// <summary>
