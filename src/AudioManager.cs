@@ -74,12 +74,12 @@ public class AudioManager : MonoBehaviour
     /// With music off, the clip is still loaded and set to loop, so MusicToggling can start it
     /// later.
     /// </summary>
-    public void PlaySingleBG(AudioClip clip, float v, bool loop)
+    public void PlaySingleBG(AudioClip clip, float volume, bool loop)
     {
         if (isMusicOn)
         {
             soundSource = checkNullAudioSource(soundSource);
-            setAudioPref(soundSource, clip, loop, v);
+            setAudioPref(soundSource, clip, loop, volume);
             // A nonzero time means stopSingle paused the source part way, so it resumes from there
             // instead of starting over.
             if (soundSource.time != 0)
@@ -94,17 +94,17 @@ public class AudioManager : MonoBehaviour
         else
         {
             soundSource = checkNullAudioSource(soundSource);
-            setAudioPref(soundSource, clip, true, v);
+            setAudioPref(soundSource, clip, true, volume);
         }
     }
 
-    public void PlaySingleSFX(AudioClip clip, float v)
+    public void PlaySingleSFX(AudioClip clip, float volume)
     {
         if (isMusicOn)
         {
 
             sfxSource = checkNullAudioSource(sfxSource);
-            setAudioPref(sfxSource, clip, true, v);
+            setAudioPref(sfxSource, clip, true, volume);
             if (!sfxSource.isPlaying)
             {
                 sfxSource.Play();
@@ -113,7 +113,7 @@ public class AudioManager : MonoBehaviour
         else
         {
             sfxSource = checkNullAudioSource(sfxSource);
-            setAudioPref(sfxSource, clip, true, v);
+            setAudioPref(sfxSource, clip, true, volume);
         }
     }
     //Function to Set Properties of Single musicClip
@@ -129,7 +129,7 @@ public class AudioManager : MonoBehaviour
         source.clip = clip;
     }
 
-    public void PlayOnShot(AudioClip clip, float v, AudioSource source)
+    public void PlayOnShot(AudioClip clip, float volume, AudioSource source)
     {
         if (isSoundOn)
         {
@@ -148,10 +148,10 @@ public class AudioManager : MonoBehaviour
         }
 
     }
-    public void stopSFx(AudioSource s)
+    public void stopSFx(AudioSource source)
     {
-        if (s != null)
-            s.Stop();
+        if (source != null)
+            source.Stop();
     }
     public void stopExtraSFx(AudioSource source)
     {

@@ -14,7 +14,7 @@ public class CameraFollowScript : MonoBehaviour
     public Vector3 offset;
     private bool isgamestart = false;
 
-    float yVelocity = 0.0f;
+    float fieldOfViewVelocity = 0.0f;
     public float smoothTime = 0.3f;
     /// <summary>
     /// Every handler sets one of these and clears the other, so the two SmoothDamp calls never pull
@@ -53,13 +53,13 @@ public class CameraFollowScript : MonoBehaviour
     {
         if (isStartChangeInView)
         {
-            // yVelocity is shared with the reset pass, so a change of direction starts with the
-            // speed left over from the last move.
-            Camera.main.fieldOfView = Mathf.SmoothDamp(Camera.main.fieldOfView, 55, ref yVelocity, smoothTime);
+            // fieldOfViewVelocity is shared with the reset pass, so a change of direction starts
+            // with the speed left over from the last move.
+            Camera.main.fieldOfView = Mathf.SmoothDamp(Camera.main.fieldOfView, 55, ref fieldOfViewVelocity, smoothTime);
         }
         if (isResetChangeInView)
         {
-            Camera.main.fieldOfView = Mathf.SmoothDamp(Camera.main.fieldOfView, 60, ref yVelocity, smoothTime);
+            Camera.main.fieldOfView = Mathf.SmoothDamp(Camera.main.fieldOfView, 60, ref fieldOfViewVelocity, smoothTime);
         }
     }
 }
